@@ -6,6 +6,22 @@ namespace DRAVEVIO.COMDTM.MODBUS
 {
     static class ModbusUtility
     {        
+        /// <summary>
+        /// Modbus CRC-16 of a frame (initial value 0xFFFF, polynomial 0xA001), low byte first.
+        /// </summary>
+        public static byte[] CalculateCrc(byte[] data)
+        {
+            UInt16 crc = 0xFFFF;
+            foreach (byte b in data)
+            {
+                crc ^= b;
+                for (int bit = 0; bit < 8; bit++)
+                {
+                    crc = (crc & 1) != 0 ? (UInt16)((crc >> 1) ^ 0xA001) : (UInt16)(crc >> 1);
+                }
+            }
+            return new byte[] { (byte)(crc & 0xFF), (byte)(crc >> 8) };
+        }
         private static string IntegerToByteArray(UInt16 DecVal)
         {
             int Temp1, Temp2, count;

@@ -34,6 +34,9 @@ namespace SyroMex
                                     IBaseDtmOnlineDiagnosis,
                                     IBaseDtmOnlineParameter
     {
+        [DispId(0x68030004)]
+        public virtual extern IDtmCustomizedParameter ParameterManager { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
         [DispId(0x60030009)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         [return: MarshalAs(UnmanagedType.Struct)]

@@ -15,6 +15,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
     using System.Windows.Forms;
     using System.Xml;
     using ABBCMFDTComponentNet;
+    using DRAVEVIO.COMDTM.MODBUS.ControlLib;
     using Jigfdt.Fdt100;
 
   /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using DRAVEVIO.COMDTM.MODBUS.ControlLib;
 using System.Drawing;
 using System.Windows.Forms;
 using Jigfdt.Fdt100;

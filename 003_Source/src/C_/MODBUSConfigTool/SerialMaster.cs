@@ -76,7 +76,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             //1.Create PDU; 
             data[0] = slaveId;
             data[1] = 7;
-            requestcrc = Utilities.CalculateCrc(data);
+            requestcrc = ModbusUtility.CalculateCrc(data);
 
 
             requestPDU[0] = slaveId;
@@ -133,7 +133,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     }
 
                     crcData = new byte[2];
-                    crcData = Utilities.CalculateCrc(data);
+                    crcData = ModbusUtility.CalculateCrc(data);
 
                     if (requestBytes.Length == 1)
                     {
@@ -562,7 +562,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     }
 
                     crcData = new byte[2];
-                    crcData = Utilities.CalculateCrc(data);
+                    crcData = ModbusUtility.CalculateCrc(data);
 
                     if (requestBytes.Length == 1)
                     {
@@ -724,7 +724,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                             throw new IndexOutOfRangeException("Mismatch in numBytes");
                         }
                     }
-                    crc = Utilities.CalculateCrc(tempResponseFrame);
+                    crc = ModbusUtility.CalculateCrc(tempResponseFrame);
                     if (readframe.Length >= (noofBytes) + 4)
                     {
                         if (readframe[3 + noofBytes + 1] == crc[1] && (readframe[3 + noofBytes]) == crc[0])
@@ -750,7 +750,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     tempResponseFrame[1] = readframe[1];
                     tempResponseFrame[2] = readframe[2];
                     crc = new byte[2];
-                    crc = Utilities.CalculateCrc(tempResponseFrame);
+                    crc = ModbusUtility.CalculateCrc(tempResponseFrame);
 
                     if (readframe[4] == crc[1] && readframe[3] == crc[0])
                     {
@@ -787,7 +787,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     tempResponseFrame[i] = ReadResponseFrame[i];
                 }
                 byte[] crc = new byte[2];
-                crc = Utilities.CalculateCrc(tempResponseFrame);
+                crc = ModbusUtility.CalculateCrc(tempResponseFrame);
                 if (ReadResponseFrame[ReadResponseFrame.Length - 1] == crc[1] && ReadResponseFrame[ReadResponseFrame.Length - 2] == crc[0])
                 {
                     return true;
@@ -801,7 +801,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     rectifiedResponseFrame[i1] = ReadResponseFrame[i1];
                 }
                 byte[] rectifiedCrc = new byte[2];
-                rectifiedCrc = Utilities.CalculateCrc(rectifiedResponseFrame);
+                rectifiedCrc = ModbusUtility.CalculateCrc(rectifiedResponseFrame);
                 if (ReadResponseFrame[i1 + 1] == rectifiedCrc[1] && ReadResponseFrame[i1] == rectifiedCrc[0])
                 {
                     return true;
@@ -865,7 +865,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                             sendCommandByte[i] = data[i] = requestBytes[i];
                         }
                         byte[] crc = new byte[2];
-                        crc = Utilities.CalculateCrc(data);
+                        crc = ModbusUtility.CalculateCrc(data);
                         sendCommandByte[requestBytes.Length] = crc[0];
                         sendCommandByte[requestBytes.Length + 1] = crc[1];
                         if (port != null)

@@ -78,7 +78,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             }
 
             _crcBytes = new byte[2];
-            _crcBytes = Utilities.CalculateCrc(PDUwithSlaveAddress);
+            _crcBytes = ModbusUtility.CalculateCrc(PDUwithSlaveAddress);
 
         } //End of Constructor CustomRequest
 

@@ -14,7 +14,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
         byte[] ReadResponseFrame = new Byte[1] { 0 };
 
-        private SerialConstants.TypeofMessage _msgType;
+        private SerialConstants.TypeofMessage _msgType = SerialConstants.TypeofMessage.INITIAL;
 
         private byte[] _pdu;
         private byte[] _crcBytes;
@@ -99,7 +99,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
                 //CRC for PDU
                 _crcBytes = new Byte[2];
-                _crcBytes = Utilities.CalculateCrc(_tPdu);
+                _crcBytes = ModbusUtility.CalculateCrc(_tPdu);
 
                 //Cross checking CRC for PDU
                 if (_crcBytes[0] == ReadResponseFrame[3] && _crcBytes[1] == ReadResponseFrame[4])
@@ -135,7 +135,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     _tPdu[i] = ReadResponseFrame[i];
                 }
                 _crcBytes = new Byte[2];
-                _crcBytes = Utilities.CalculateCrc(_tPdu);  //CRC for PDU
+                _crcBytes = ModbusUtility.CalculateCrc(_tPdu);  //CRC for PDU
                 if (_crcBytes[0] == ReadResponseFrame[6] && _crcBytes[1] == ReadResponseFrame[7])//Cross checking CRC for PDU
                 {
                     _msgType = SerialConstants.TypeofMessage.RESPONSE_VALIDWRITE;
@@ -178,7 +178,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 }
 
                 _crcBytes = new Byte[2];
-                _crcBytes = Utilities.CalculateCrc(_tPdu);  //CRC for PDU
+                _crcBytes = ModbusUtility.CalculateCrc(_tPdu);  //CRC for PDU
                 if ((_crcBytes[0] == ReadResponseFrame[counter]) && (_crcBytes[1] == ReadResponseFrame[counter + 1])) //Cross checking CRC for PDU
                 {
                     _msgType = SerialConstants.TypeofMessage.RESPONSE_VALIDREAD;

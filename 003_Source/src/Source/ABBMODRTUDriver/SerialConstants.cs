@@ -29,7 +29,8 @@ namespace DRAVEVIO.COMDTM.MODBUS
             RESPONSE_VALIDREAD = 9,
             RESPONSE_INVALID = 10,
             RESPONSE_INVALIDCRC = 11,
-            RESPONSE_NOTCOMPLETE = 12   //RESPONSE_NOTCOMPLETE=Incomplete response
+            RESPONSE_NOTCOMPLETE = 12,   //RESPONSE_NOTCOMPLETE=Incomplete response
+            INITIAL = 13   //INITIAL=No response frame taken in yet
         }
     } //End of SerialConstants
 } //End of namespace MODBUS

@@ -13,6 +13,9 @@ namespace SyroMex
     [TypeLibType((short)4304)]
     public interface _BaseDtmMain
     {
+        [DispId(0x68030004)]
+        IDtmCustomizedParameter ParameterManager { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1610809353)]
         [return: MarshalAs(UnmanagedType.Struct)]
