@@ -240,6 +240,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             if (activeLoop == true)
             {
                 System.Diagnostics.Trace.WriteLine("QUEUE: TReq inside ActiveLoop and about to start Thread");				
+                activeLoop = false;
                 threadT = new Thread(new ThreadStart(ProcessQueueItems));				
                 threadT.Start();				
             }           
