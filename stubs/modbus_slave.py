@@ -75,11 +75,12 @@ def main():
         elif frame[0] not in registers:
             print("rx %s  (slave %d absent, silent)" % (hexed, frame[0]), flush=True)
         else:
+            print("rx %s" % hexed, flush=True)
             reply = answer(frame[:-2], registers)
             reply += crc16(reply)
             time.sleep(args.delay / 1000.0)
             os.write(master, reply)
-            print("rx %s\ntx %s" % (hexed, reply.hex(" ").upper()), flush=True)
+            print("tx %s" % reply.hex(" ").upper(), flush=True)
 
 
 if __name__ == "__main__":

@@ -38,7 +38,9 @@ namespace ModbusFrame
         public Frame(string port, int language)
         {
             Text = "FDT frame (stand-in) - Modbus RTU communication DTM";
-            ClientSize = new Size(700, 300);
+            ClientSize = new Size(1540, 240);
+            StartPosition = FormStartPosition.Manual;
+            Location = new Point(0, 730);
             log.Multiline = true;
             log.ReadOnly = true;
             log.ScrollBars = ScrollBars.Vertical;
@@ -126,7 +128,7 @@ namespace ModbusFrame
         {
             Invoke(new MethodInvoker(delegate
             {
-                Form window = new Form { Text = title, ClientSize = new Size(760, 650) };
+                Form window = new Form { Text = title, ClientSize = new Size(760, 690), StartPosition = FormStartPosition.Manual, Location = new Point(780 * (windows.Count % 2), 0) };
                 window.Controls.Add(control);
                 windows[invokeId] = window;
                 window.Show();
