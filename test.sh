@@ -8,6 +8,6 @@ out="$here/tests/ModbusCommDTM.Tests/bin/Debug/net48"
 shim="$here/stubs/Frame/bin/Debug/net48/libmodemshim.so"
 runner="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 export MONO_IOMAP=all LD_PRELOAD="$shim" PATH="$here/stubs/bin:$PATH"
-run=(mono "$runner" "$out/ModbusCommDTM.Tests.dll" -parallel none "$@")
+run=(mono "$runner" "$out/ModbusCommDTM.Tests.dll" -parallel none -noshadow "$@")
 [ -n "$DISPLAY" ] || run=(xvfb-run -a "${run[@]}")
 "${run[@]}"

@@ -105,6 +105,12 @@ namespace ModbusCommDTM.Tests
         public string Run(string command, string expectedPrefix)
         {
             Frame.Execute(command);
+            return Expect(expectedPrefix);
+        }
+
+        /// <summary>The next printed line that starts with the prefix.</summary>
+        public string Expect(string expectedPrefix)
+        {
             string line;
             while (Frame.Output.TryTake(out line, 15000))
             {
@@ -113,7 +119,7 @@ namespace ModbusCommDTM.Tests
                     return line;
                 }
             }
-            throw new TimeoutException("no line " + expectedPrefix + " after " + command);
+            throw new TimeoutException("no line " + expectedPrefix);
         }
 
         /// <summary>Runs code on the frame's UI thread, after what is queued there.</summary>
