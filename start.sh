@@ -12,7 +12,7 @@ slave=$!
 until [ -s "$slave_log" ]; do sleep 0.1; done
 tail -n +2 -f "$slave_log" | sed -u 's/^/  slave: /' >&2 &
 trap 'kill $slave; pkill -P $$ tail || true' EXIT
-export MONO_IOMAP=all LD_PRELOAD="$out/libmodemshim.so" PATH="$here/stubs/bin:$PATH"
+export MONO_IOMAP=all LD_PRELOAD="$out/libmodemshim.so"
 run=(mono "$out/Frame.exe" --port "$(head -1 "$slave_log")" "$@")
 [ -n "$DISPLAY" ] || run=(xvfb-run -a "${run[@]}")
 "${run[@]}"

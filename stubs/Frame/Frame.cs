@@ -128,7 +128,7 @@ namespace ModbusFrame
         {
             Invoke(new MethodInvoker(delegate
             {
-                Form window = new Form { Text = title, ClientSize = new Size(760, 690), StartPosition = FormStartPosition.Manual, Location = new Point(780 * (windows.Count % 2), 0) };
+                Form window = new Form { Text = title, ClientSize = new Size(760, 690), Font = new Font(FontFamily.GenericSansSerif, 7.5F), StartPosition = FormStartPosition.Manual, Location = new Point(780 * (windows.Count % 2), 0) };
                 window.Controls.Add(control);
                 windows[invokeId] = window;
                 window.Show();
@@ -213,6 +213,7 @@ namespace ModbusFrame
                 return;
             }
             Frame frame = new Frame(port, language);
+            Application.ThreadException += delegate (object sender, ThreadExceptionEventArgs e) { frame.Print("in a DTM window: " + e.Exception.Message); };
             Thread reader = new Thread(delegate ()
             {
                 string line;
