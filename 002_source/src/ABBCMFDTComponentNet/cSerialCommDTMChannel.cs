@@ -108,12 +108,15 @@ namespace ABBCMFDTComponentNet
             }
         }
 
-        private void NotifyStatus(object window)
+        private void NotifyStatus(params object[] windows)
         {
             string statusInfo = "<StatusInfo dataState=\"" + DTMConstants.DATASET + "\" connectionState=\"" +
                 (m_bOnline ? DTMConstants.CONNECTED : DTMConstants.NOTCONNECTED) + "\" port=\"" +
                 m_objParameterManager.ComPort + "\" userRights=\"" + UserRights + "\"/>";
-            CallWindow(window, ui => ui.SetAddressInfo(ref statusInfo));
+            foreach (object window in windows)
+            {
+                CallWindow(window, ui => { string info = statusInfo; ui.SetAddressInfo(ref info); });
+            }
         }
 
         private void ShowTraffic(string invokeId, string response, short slaveId, string crc, int byteCount)
@@ -190,8 +193,7 @@ namespace ABBCMFDTComponentNet
                 enmGeneral status = m_objModbus.GoingOffline(m_objParameterManager.ComPort);
                 ShowTraffic("PORT-ACCESS", m_objParameterManager.ComPort + " closed: " + status, 0, string.Empty, 0);
                 m_bOnline = false;
-                NotifyStatus(m_objMonitor);
-                NotifyStatus(m_objAddressCtrl);
+                NotifyStatus(m_objMonitor, m_objAddressCtrl);
             }
         }
 
@@ -206,8 +208,7 @@ namespace ABBCMFDTComponentNet
             m_bOnline = status == enmGeneral.enmSuccess;
             if (m_bOnline)
             {
-                NotifyStatus(m_objMonitor);
-                NotifyStatus(m_objAddressCtrl);
+                NotifyStatus(m_objMonitor, m_objAddressCtrl);
             }
             return m_bOnline;
         }
