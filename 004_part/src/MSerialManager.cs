@@ -15,6 +15,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
         public delegate void TransResponseEventHandler(enmRequestType reqType, IMbusResponse clientHandle, byte[] respData, byte[] respCode, string comref, string invokeId);	
         private TransResponseEventHandler TransResponseEventHandlerList;		
         private static bool activeLoop = true;
+        private static readonly object queueLock = new object();
         private enmGeneral IsPortOpen;
         SerialPort objPort;
         SerialMaster objSerialMaster;		
@@ -234,16 +235,19 @@ namespace DRAVEVIO.COMDTM.MODBUS
         public void TransactionRequest(enmRequestType reqType, IMbusResponse clientHandle, byte[] bytRequestArray, string invokeId, string comref, short slaveId, string comPortInfo)
         {            
             QueueItem qItem = new QueueItem(reqType, clientHandle, ref bytRequestArray, invokeId, comref, slaveId,comPortInfo);
-            objQueue = QueueProcessSingleton.Instance;
-            objQueue.Enqueue(qItem);
-            System.Diagnostics.Trace.WriteLine("QUEUE: TReq Added in Queue of Slaveid" + slaveId);
-            if (activeLoop == true)
+            lock (queueLock)
             {
-                System.Diagnostics.Trace.WriteLine("QUEUE: TReq inside ActiveLoop and about to start Thread");				
-                activeLoop = false;
-                threadT = new Thread(new ThreadStart(ProcessQueueItems));				
-                threadT.Start();				
-            }           
+                objQueue = QueueProcessSingleton.Instance;
+                objQueue.Enqueue(qItem);
+                System.Diagnostics.Trace.WriteLine("QUEUE: TReq Added in Queue of Slaveid" + slaveId);
+                if (activeLoop == true)
+                {
+                    System.Diagnostics.Trace.WriteLine("QUEUE: TReq inside ActiveLoop and about to start Thread");
+                    activeLoop = false;
+                    threadT = new Thread(new ThreadStart(ProcessQueueItems));
+                    threadT.Start();
+                }
+            }
         }
 
         public static void DisconnectRequest(short slaveId)
@@ -253,9 +257,18 @@ namespace DRAVEVIO.COMDTM.MODBUS
         {
             activeLoop = false;			
             System.Diagnostics.Trace.WriteLine("QUEUE: TReq inside ProcessQueueItems and about to start dequeuing");
-            while(objQueue.Count != 0)
+            while (true)
             {
-                QueueItem tmpQitem = (QueueItem)(objQueue.Dequeue());
+                QueueItem tmpQitem;
+                lock (queueLock)
+                {
+                    if (objQueue.Count == 0)
+                    {
+                        activeLoop = true;
+                        break;
+                    }
+                    tmpQitem = (QueueItem)(objQueue.Dequeue());
+                }
                 System.Diagnostics.Trace.WriteLine("QUEUE: TReq inside ProcessQueueItems While with tmpQitem.SlaveId:" + tmpQitem.slaveid + " & Q.Count:" + objQueue.Count);
 				byte[] actualResponse = new byte[0];				
                 try
@@ -297,8 +310,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             }
             try
             {
-                activeLoop = true;
-                threadT.Abort();
+                Thread.CurrentThread.Abort();
                 System.Diagnostics.Trace.WriteLine("QUEUE: coming out ProcessQueueItems & set activeLoop = true and q.Count=" + objQueue.Count);
             }
             catch (Exception Ex)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO.Ports;
+using System.Linq;
+using System.Threading;
 using ABBCMInterfaceNet;
 using DRAVEVIO.COMDTM.MODBUS;
 using Xunit;
@@ -115,6 +117,27 @@ namespace ModbusCommDTM.Tests
             {
                 Assert.Equal("l1 0000 0103020000B844", late.Transaction(1, "l1", 0x03, 4, 0x00, 0x00, 0x00, 0x01));
                 Wait.Until(() => late.slave.Received("01 03") == 2);
+            }
+        }
+
+        [Fact]
+        public void TransactionRequest_FromSeveralDevicesAtOnce_AnswersEach()
+        {
+            for (int round = 0; round < 20; round++)
+            {
+                using (Barrier together = new Barrier(3))
+                {
+                    foreach (short slaveId in new short[] { 1, 2, 3 })
+                    {
+                        new Thread(delegate ()
+                        {
+                            byte[] request = { 0x03, 4, 0x00, 0x00, 0x00, 0x01 };
+                            together.SignalAndWait();
+                            driver.TransactionRequest(self, ref request, "d" + slaveId, "ref", slaveId, slave.Port);
+                        }).Start();
+                    }
+                    Assert.Equal(new[] { "d1 0000 0103020000B844", "d2 0000 0203020000FC44", "d3 0000 0303020000C184" }, new[] { Next(), Next(), Next() }.OrderBy(response => response));
+                }
             }
         }
 
