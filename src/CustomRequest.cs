@@ -77,7 +77,6 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
             }
 
-            _crcBytes = new byte[2];
             _crcBytes = ModbusUtility.CalculateCrc(PDUwithSlaveAddress);
 
         } //End of Constructor CustomRequest

@@ -98,7 +98,6 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 _tPdu[2] = _exceptionCode = ReadResponseFrame[2];
 
                 //CRC for PDU
-                _crcBytes = new Byte[2];
                 _crcBytes = ModbusUtility.CalculateCrc(_tPdu);
 
                 //Cross checking CRC for PDU
@@ -134,7 +133,6 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 {
                     _tPdu[i] = ReadResponseFrame[i];
                 }
-                _crcBytes = new Byte[2];
                 _crcBytes = ModbusUtility.CalculateCrc(_tPdu);  //CRC for PDU
                 if (_crcBytes[0] == ReadResponseFrame[6] && _crcBytes[1] == ReadResponseFrame[7])//Cross checking CRC for PDU
                 {
@@ -177,7 +175,6 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     _tPdu[counter] = ReadResponseFrame[counter];
                 }
 
-                _crcBytes = new Byte[2];
                 _crcBytes = ModbusUtility.CalculateCrc(_tPdu);  //CRC for PDU
                 if ((_crcBytes[0] == ReadResponseFrame[counter]) && (_crcBytes[1] == ReadResponseFrame[counter + 1])) //Cross checking CRC for PDU
                 {
@@ -269,13 +266,12 @@ namespace DRAVEVIO.COMDTM.MODBUS
         private byte[] PrepareResponseDataRemoveLeadingZeros(byte[] tReadResponseFrame)
         {
             bNoLeadingZeros = false;
-            List<byte> tresponseResponse = new List<byte>(tReadResponseFrame);
-            tresponseResponse.RemoveAll(RemoveLeadingZeros);
-            byte[] ret = tresponseResponse.ToArray();
-            return ret;
+            List<byte> responseBytes = new List<byte>(tReadResponseFrame);
+            responseBytes.RemoveAll(IsLeadingZero);
+            return responseBytes.ToArray();
         }
 
-        private bool RemoveLeadingZeros(byte s)
+        private bool IsLeadingZero(byte s)
         {
             if (bNoLeadingZeros == false)
             {

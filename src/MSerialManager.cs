@@ -16,7 +16,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
         private TransResponseEventHandler TransResponseEventHandlerList;		
         private static bool activeLoop = true;
         private static readonly object queueLock = new object();
-        private enmGeneral IsPortOpen;
+        private enmGeneral portStatus;
         SerialPort objPort;
         SerialMaster objSerialMaster;		
         Queue objQueue;
@@ -35,7 +35,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 TransResponseEventHandlerList -= value;
             }
         }
-        public enmWireMode GetWireMode
+        public enmWireMode WireMode
         {
             set { wireMode = value; }
             get { return wireMode; }
@@ -48,13 +48,13 @@ namespace DRAVEVIO.COMDTM.MODBUS
         {
             if (comPort == null)
             {
-                IsPortOpen = CreateRtuPort();
+                portStatus = CreateRtuPort();
             }
             else
             {
-                IsPortOpen = CreateRtuPortWithConfig(comPort, baud, parity, timeOut, stopBits, retry, transmissionMode, wireSelection, delayBeforeRtsRelease, delayAfterRtsEnable, logFilePath, reserved);
+                portStatus = CreateRtuPortWithConfig(comPort, baud, parity, timeOut, stopBits, retry, transmissionMode, wireSelection, delayBeforeRtsRelease, delayAfterRtsEnable, logFilePath, reserved);
             }
-            return IsPortOpen;
+            return portStatus;
         }
 
         private enmGeneral CreateRtuPortWithConfig(string comPort, string baud, string parity, string timeout, string stopbits, string retry, string transmissionMode, string wireSelection, string delayBeforeRtsRelease, string delayAfterRtsEnable, string logFilePath, string reserved)
@@ -133,10 +133,10 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 objSerialMaster.MaxRetryCount = int.Parse(retry);
                 switch (transmissionMode)
                 {
-                    case "2 Wire Mode":
+                    case DTMConstants.TWO_WIRE_MODE:
                         wireMode = enmWireMode.enmTwo;
                         break;
-                    case "4 Wire Mode":
+                    case DTMConstants.FOUR_WIRE_MODE:
                         wireMode = enmWireMode.enmFour;
                         break;
                     default:

@@ -22,7 +22,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             }
             return new byte[] { (byte)(crc & 0xFF), (byte)(crc >> 8) };
         }
-        private static string IntegerToByteArray(UInt16 DecVal)
+        private static string IntegerToHexString(UInt16 DecVal)
         {
             int Temp1, Temp2, count;
             int Rem = 0;
@@ -46,28 +46,28 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 }
                 count = count + 1;
             }
-            strHexString = tempAr[3].ToString("X", CultureInfo.InvariantCulture) + tempAr[2].ToString("X", CultureInfo.InvariantCulture) + tempAr[1].ToString("X", CultureInfo.InvariantCulture) + tempAr[0].ToString("X", CultureInfo.InvariantCulture); ;
+            strHexString = tempAr[3].ToString("X", CultureInfo.InvariantCulture) + tempAr[2].ToString("X", CultureInfo.InvariantCulture) + tempAr[1].ToString("X", CultureInfo.InvariantCulture) + tempAr[0].ToString("X", CultureInfo.InvariantCulture);
             return strHexString;
         }      
          public static string ByteArrayToString(byte[] bytDataArray)
         {
             string strData;
-            string strPath = "";
+            string strResult = "";
             if (bytDataArray.Length == 0)
             {
-                strPath = "";
-                return strPath;
+                strResult = "";
+                return strResult;
             }
             for (int i = 0; i < bytDataArray.Length; i++)
             {
                 strData = bytDataArray[i].ToString(CultureInfo.InvariantCulture);
                 if (strData.Length == 1)
                     strData = "0" + strData;
-                strPath = strPath + strData;
+                strResult = strResult + strData;
             }
-            return strPath;
+            return strResult;
         }               
-        public static string IntegerArrayToString(byte[] bytArray)
+        public static string ByteArrayToHexString(byte[] bytArray)
         {
             StringBuilder strBuilder = new StringBuilder("");
             if (bytArray != null)

@@ -13,7 +13,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
         {
             get
             {
-                if (Equals(instance, null))
+                if (instance == null)
                 {
                     instance = new Queue();
                 }

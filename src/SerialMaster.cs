@@ -12,7 +12,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
         private int intInitialWaitBeforeRead = 50;
         private int intWaitBeforeREAD;
 
-        private int intWaitBeforeBufferRead = 20;
+        private int intWaitBeforeBufferRead = INITIALWAITBEFOREBUFFERREAD;
         private int intDelayAfterRtsEnable = 20;
         private int intDefaultRetryCount = 3;
         private int intDelayBeforeRTSRelease = 10;
@@ -71,16 +71,15 @@ namespace DRAVEVIO.COMDTM.MODBUS
         {
             byte[] requestData = new byte[1];
             byte[] requestPDU = new byte[4];
-            byte[] requestcrc = new byte[2];
             byte[] data = new byte[2];
             //1.Create PDU; 
             data[0] = slaveId;
-            data[1] = 7;
-            requestcrc = ModbusUtility.CalculateCrc(data);
+            data[1] = SerialConstants.MODBUSEXCEPTIONSTATUS;
+            byte[] requestcrc = ModbusUtility.CalculateCrc(data);
 
 
             requestPDU[0] = slaveId;
-            requestPDU[1] = 7;
+            requestPDU[1] = SerialConstants.MODBUSEXCEPTIONSTATUS;
             requestPDU[2] = requestcrc[0];
             requestPDU[3] = requestcrc[1];
             if (port != null)
@@ -105,7 +104,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
         {
             byte[] readResponseFrame = new byte[1];
             byte[] receivedData = new byte[1];
-            byte[] bytesRecieved = new byte[1];
+            byte[] requestFrame = new byte[1];
             byte[] crcData;
             byte[] data = new byte[1];
             Trace.WriteLine("ModbusCustomReadCommand -> Started Executing with slaveId: " + slaveId);
@@ -116,34 +115,33 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     if (requestBytes.Length == 1)
                     {
                         data = new byte[requestBytes.Length + 1];
-                        bytesRecieved = new byte[requestBytes.Length + 3];
+                        requestFrame = new byte[requestBytes.Length + 3];
                     }
                     else
                     {
                         data = new byte[requestBytes.Length];
-                        bytesRecieved = new byte[requestBytes.Length + 2];
+                        requestFrame = new byte[requestBytes.Length + 2];
                     }
 
-                    bytesRecieved[0] = data[0] = (byte)slaveId;
-                    bytesRecieved[1] = data[1] = requestBytes[0];
+                    requestFrame[0] = data[0] = (byte)slaveId;
+                    requestFrame[1] = data[1] = requestBytes[0];
 
                     for (int i = 2; i < requestBytes.Length; i++)
                     {
-                        bytesRecieved[i] = data[i] = requestBytes[i];
+                        requestFrame[i] = data[i] = requestBytes[i];
                     }
 
-                    crcData = new byte[2];
                     crcData = ModbusUtility.CalculateCrc(data);
 
                     if (requestBytes.Length == 1)
                     {
-                        bytesRecieved[requestBytes.Length + 1] = crcData[0];
-                        bytesRecieved[requestBytes.Length + 2] = crcData[1];
+                        requestFrame[requestBytes.Length + 1] = crcData[0];
+                        requestFrame[requestBytes.Length + 2] = crcData[1];
                     }
                     else
                     {
-                        bytesRecieved[requestBytes.Length] = crcData[0];
-                        bytesRecieved[requestBytes.Length + 1] = crcData[1];
+                        requestFrame[requestBytes.Length] = crcData[0];
+                        requestFrame[requestBytes.Length + 1] = crcData[1];
                     }
                     intWaitBeforeREAD = intInitialWaitBeforeRead;
                     Trace.WriteLine("SerialMaster::ModbusCustomReadCommand->TimeOut:" + intInitialWaitBeforeRead);
@@ -157,7 +155,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                             port.DiscardOutBuffer();
                             Thread.Sleep(INITIALWAITBEFOREBUFFERREAD);
 
-                            port.Write(bytesRecieved, 0, bytesRecieved.Length);
+                            port.Write(requestFrame, 0, requestFrame.Length);
                             Thread.Sleep(intWaitBeforeREAD);
                             receivedData = new byte[port.BytesToRead];
                             Trace.WriteLine("ModbusCustomReadCommand-> Read Value is " + port.BytesToRead.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
@@ -182,8 +180,8 @@ namespace DRAVEVIO.COMDTM.MODBUS
                                 if (readResponseFrame.Length == 0)
                                 {
                                     readResponseFrame = new byte[2];
-                                    readResponseFrame[0] = bytesRecieved[0];
-                                    readResponseFrame[1] = bytesRecieved[1];
+                                    readResponseFrame[0] = requestFrame[0];
+                                    readResponseFrame[1] = requestFrame[1];
                                     Trace.WriteLine("ModbusCustomReadCommand->Manipulated Response frame");
                                 }
                                 return readResponseFrame;
@@ -247,11 +245,8 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
                 /*Create a custom Read Request */
                 CustomRequest objcustomRequest = new CustomRequest(slaveId, requestBytes);
-                /*Create a empty Response for holding the port ouput */
-                CustomResponse objResponse = new CustomResponse();
-
                 /*Get the Response Back for the Request */
-                objResponse = PortWriteAndRead(objcustomRequest, port);
+                CustomResponse objResponse = PortWriteAndRead(objcustomRequest, port);
 
                 if (objResponse.MsgType == SerialConstants.TypeofMessage.RESPONSE_VALID || objResponse.MsgType == SerialConstants.TypeofMessage.RESPONSE_VALIDREAD || objResponse.MsgType == SerialConstants.TypeofMessage.RESPONSE_VALIDWRITE || objResponse.MsgType == SerialConstants.TypeofMessage.RESPONSE_VALIDEXCEPTION)
                 {
@@ -534,7 +529,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
         public byte[] Modbus2WireRead(byte[] requestBytes, SerialPort port, short slaveId)
         {
             byte[] readResponseFrame = new byte[1];
-            byte[] bytesRecieved = new byte[1];
+            byte[] requestFrame = new byte[1];
             byte[] crcData;
             byte[] data = new byte[1];
             Trace.WriteLine("Modbus2WireRead -> Started Executing with slaveId: " + slaveId);
@@ -545,34 +540,33 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     if (requestBytes.Length == 1)
                     {
                         data = new byte[requestBytes.Length + 1];
-                        bytesRecieved = new byte[requestBytes.Length + 3];
+                        requestFrame = new byte[requestBytes.Length + 3];
                     }
                     else
                     {
                         data = new byte[requestBytes.Length];
-                        bytesRecieved = new byte[requestBytes.Length + 2];
+                        requestFrame = new byte[requestBytes.Length + 2];
                     }
 
-                    bytesRecieved[0] = data[0] = (byte)slaveId;
-                    bytesRecieved[1] = data[1] = requestBytes[0];
+                    requestFrame[0] = data[0] = (byte)slaveId;
+                    requestFrame[1] = data[1] = requestBytes[0];
 
                     for (int i = 2; i < requestBytes.Length; i++)
                     {
-                        bytesRecieved[i] = data[i] = requestBytes[i];
+                        requestFrame[i] = data[i] = requestBytes[i];
                     }
 
-                    crcData = new byte[2];
                     crcData = ModbusUtility.CalculateCrc(data);
 
                     if (requestBytes.Length == 1)
                     {
-                        bytesRecieved[requestBytes.Length + 1] = crcData[0];
-                        bytesRecieved[requestBytes.Length + 2] = crcData[1];
+                        requestFrame[requestBytes.Length + 1] = crcData[0];
+                        requestFrame[requestBytes.Length + 2] = crcData[1];
                     }
                     else
                     {
-                        bytesRecieved[requestBytes.Length] = crcData[0];
-                        bytesRecieved[requestBytes.Length + 1] = crcData[1];
+                        requestFrame[requestBytes.Length] = crcData[0];
+                        requestFrame[requestBytes.Length + 1] = crcData[1];
                     }
                     intWaitBeforeREAD = intInitialWaitBeforeRead;
                     for (int retry = 0; retry <= MaxRetryCount; retry++)
@@ -588,7 +582,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                             port.RtsEnable = true;
                             port.DtrEnable = false;
                             Thread.Sleep(intDelayAfterRtsEnable);
-                            port.Write(bytesRecieved, 0, bytesRecieved.Length);
+                            port.Write(requestFrame, 0, requestFrame.Length);
                             Thread.Sleep(intDelayBeforeRTSRelease);
                             port.RtsEnable = false;
                             port.DtrEnable = true;
@@ -622,7 +616,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                             if (ValidateResponse(readResponseFrame, ref rectifiedFrame))
                             {
                                 Trace.WriteLine("Modbus2WireRead-> ValidateResponse is OK");
-                                if (rectifiedFrame.Length >= 5)
+                                if (rectifiedFrame.Length >= SerialConstants.MinimumFrameSize)
                                 {
                                     return rectifiedFrame;
                                 }
@@ -637,8 +631,8 @@ namespace DRAVEVIO.COMDTM.MODBUS
                                 if (readResponseFrame.Length == 0)
                                 {
                                     readResponseFrame = new byte[2];
-                                    readResponseFrame[0] = bytesRecieved[0];
-                                    readResponseFrame[1] = bytesRecieved[1];
+                                    readResponseFrame[0] = requestFrame[0];
+                                    readResponseFrame[1] = requestFrame[1];
                                     Trace.WriteLine("Modbus2WireRead->Manipulated Response frame");
                                 }
                                 return readResponseFrame;
@@ -703,9 +697,9 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 byte functionCode = readframe[1];
                 int noofBytes = readframe[2];
                 Trace.WriteLine("VerifyResponseData2-> noofBytes: " + noofBytes);
-                byte[] crc = new byte[2];
+                byte[] crc;
                 byte[] tempResponseFrame;
-                if (functionCode < 128)
+                if (functionCode < SerialConstants.MODBUSERROR)
                 {
 
                     tempResponseFrame = new byte[3 + noofBytes];
@@ -749,7 +743,6 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     tempResponseFrame[0] = readframe[0];
                     tempResponseFrame[1] = readframe[1];
                     tempResponseFrame[2] = readframe[2];
-                    crc = new byte[2];
                     crc = ModbusUtility.CalculateCrc(tempResponseFrame);
 
                     if (readframe[4] == crc[1] && readframe[3] == crc[0])
@@ -786,8 +779,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 {
                     tempResponseFrame[i] = ReadResponseFrame[i];
                 }
-                byte[] crc = new byte[2];
-                crc = ModbusUtility.CalculateCrc(tempResponseFrame);
+                byte[] crc = ModbusUtility.CalculateCrc(tempResponseFrame);
                 if (ReadResponseFrame[ReadResponseFrame.Length - 1] == crc[1] && ReadResponseFrame[ReadResponseFrame.Length - 2] == crc[0])
                 {
                     return true;
@@ -800,8 +792,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 {
                     rectifiedResponseFrame[i1] = ReadResponseFrame[i1];
                 }
-                byte[] rectifiedCrc = new byte[2];
-                rectifiedCrc = ModbusUtility.CalculateCrc(rectifiedResponseFrame);
+                byte[] rectifiedCrc = ModbusUtility.CalculateCrc(rectifiedResponseFrame);
                 if (ReadResponseFrame[i1 + 1] == rectifiedCrc[1] && ReadResponseFrame[i1] == rectifiedCrc[0])
                 {
                     return true;
@@ -864,8 +855,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                         {
                             sendCommandByte[i] = data[i] = requestBytes[i];
                         }
-                        byte[] crc = new byte[2];
-                        crc = ModbusUtility.CalculateCrc(data);
+                        byte[] crc = ModbusUtility.CalculateCrc(data);
                         sendCommandByte[requestBytes.Length] = crc[0];
                         sendCommandByte[requestBytes.Length + 1] = crc[1];
                         if (port != null)

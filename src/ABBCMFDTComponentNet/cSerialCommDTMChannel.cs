@@ -148,7 +148,7 @@ namespace ABBCMFDTComponentNet
             byte[] payload = data.Skip(2).ToArray();
             byte[] frame = new byte[] { (byte)request.SlaveId, data[0] }.Concat(payload).ToArray();
             ShowTraffic(invokeId, Xml("<DataExchangeRequest functionCode=\"" + data[0] + "\" communicationReference=\"" + systemTag + "\"><fdt:CommunicationData byteArray=\"" +
-                ModbusUtility.IntegerArrayToString(payload) + "\"/></DataExchangeRequest>"), request.SlaveId, ModbusUtility.IntegerArrayToString(ModbusUtility.CalculateCrc(frame)), payload.Length);
+                ModbusUtility.ByteArrayToHexString(payload) + "\"/></DataExchangeRequest>"), request.SlaveId, ModbusUtility.ByteArrayToHexString(ModbusUtility.CalculateCrc(frame)), payload.Length);
             if (!m_bOnline)
             {
                 TransactionResponse(invokeId, string.Empty, string.Empty, systemTag, (Int16)enmEquipmentError.EQMT_VALIDATION_FAILED);
@@ -281,7 +281,7 @@ namespace ABBCMFDTComponentNet
             {
                 byte[] payload = frame.Skip(2).Take(frame.Length - 4).ToArray();
                 xml = Xml("<DataExchangeResponse functionCode=\"" + frame[1] + "\" communicationReference=\"" + request.SystemTag + "\"><fdt:CommunicationData byteArray=\"" +
-                    ModbusUtility.IntegerArrayToString(payload) + "\"/><ResponseStatus><Status commandStatus=\"" + commandStatus + "\"/></ResponseStatus></DataExchangeResponse>");
+                    ModbusUtility.ByteArrayToHexString(payload) + "\"/><ResponseStatus><Status commandStatus=\"" + commandStatus + "\"/></ResponseStatus></DataExchangeResponse>");
                 ShowTraffic(invokeId, xml, request.SlaveId, response.Substring(response.Length - 4), payload.Length);
             }
             else

@@ -154,7 +154,7 @@ namespace ModbusCommDTM.Tests
         public void ModbusExceptionRequest_SendsFunction7_AndReturnsTheReply()
         {
             byte[] reply = SerialMaster.ModbusExceptionRequest(3, (SerialPort)MSerialManager.hTablePort[slave.Port]);
-            Assert.Equal("030700", ModbusUtility.IntegerArrayToString(reply).Substring(0, 6));
+            Assert.Equal("030700", ModbusUtility.ByteArrayToHexString(reply).Substring(0, 6));
         }
     }
 }
