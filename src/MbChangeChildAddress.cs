@@ -95,7 +95,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             ButActionControl.OnIndexFClicked += new CommButtonControl.IndexFClick(ButActionControl_OnIndexFClicked);
 
             //Statusbar images
-            commStatusStrip1.GetStatusStrip.Items["pnlIconDataSet"].Image = commStatusStrip1.GetImageList.Images["database.ico"];
+            commStatusStrip1.GetStatusStrip.Items["pnlIconDataSet"].Image = commStatusStrip1.GetImageList.Images[DTMConstants.IconDataset];
         }
 
         /// <summary>
@@ -293,14 +293,14 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 //Initializing Channel DTM
                 m_objDtmChannel = m_objDtm.objChannelforCtrls;
                 //Initializing Base DTM Support and Parameter Manager
-                objsupport = (SyroMexLib.IBaseDtmControlSupport)((cSerialCommDTMMain)m_objDtm).DtmKernel;
-                m_objParameterManager = ((cSerialCommDTMPM)((cSerialCommDTMMain)m_objDtm).DtmKernel.ParameterManager);
+                objsupport = (SyroMexLib.IBaseDtmControlSupport)m_objDtm.DtmKernel;
+                m_objParameterManager = (cSerialCommDTMPM)m_objDtm.DtmKernel.ParameterManager;
                 UsrDlg = (IFdtDialog)m_objParameterManager.m_Fdt_Container;
 
 
                 object sender = this;
 
-                ((cSerialCommDTMChannel)m_objDtmChannel).ChangeChildAddrRequest(ref sender);
+                m_objDtmChannel.ChangeChildAddrRequest(ref sender);
 
                 UpdateList();
                 Trace.WriteLine(m_objDtm.g_Language.ToString(CultureInfo.CurrentCulture));
@@ -327,9 +327,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
         {
             try
             {
-                string totalDevices = "";
-                totalDevices = ((cSerialCommDTMChannel)m_objDtmChannel).GetChildAddressWithSystemTag();
-                List<int> intList = new List<int>();
+                string totalDevices = m_objDtmChannel.GetChildAddressWithSystemTag();
                 string[] valueArray = totalDevices.Split(';');
                 foreach (string s in valueArray)
                 {
@@ -337,7 +335,6 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     int outint;
                     if (int.TryParse(addrArray[0].Trim(), out outint))
                     {
-                        intList.Add(outint);
                         cbOldAddr.Items.Add(outint);
                         cbOldSysTag.Items.Add(addrArray[1].Trim());
                     }
@@ -396,7 +393,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             ButActionControl.SetButtonCaptions(rsManager.GetString("BTN-OK"), rsManager.GetString("BTN-CANCEL"), rsManager.GetString("BTN-APPLY"), rsManager.GetString("BTN-HELP"));
 
             //StatusBar
-            commStatusStrip1.GetStatusStrip.Items["pnlIconDataSet"].Image = commStatusStrip1.GetImageList.Images["database.ico"];            
+            commStatusStrip1.GetStatusStrip.Items["pnlIconDataSet"].Image = commStatusStrip1.GetImageList.Images[DTMConstants.IconDataset];            
             commStatusStrip1.UserRights = rsManager.GetString("USER-RIGHTS");
             commStatusStrip1.DataState = rsManager.GetString("DATA-STATE");
 
@@ -410,7 +407,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
         bool IDtmActiveXControl.PrepareToRelease()
         {
             objsupport.ActiveXControlCloseRequest(m_sControlInvokeId);
-            ((cSerialCommDTMChannel)m_objDtmChannel).ResetCtrlHandle("ChangeChildDTMAddress");
+            m_objDtmChannel.ResetCtrlHandle("ChangeChildDTMAddress");
             m_objDtm = null;
             m_objDtmChannel = null;
             objsupport = null;
@@ -447,34 +444,34 @@ namespace DRAVEVIO.COMDTM.MODBUS
         {
             try
             {
-                XmlDocument doc1 = new XmlDocument();
-                doc1.XmlResolver = null;
+                XmlDocument objXmlDocument = new XmlDocument();
+                objXmlDocument.XmlResolver = null;
                 if (m_objDtmChannel != null)
                 {
-                    doc1.LoadXml(addressInfo);
+                    objXmlDocument.LoadXml(addressInfo);
 
-                    XmlNodeList nodeOfStatusInfo = doc1.GetElementsByTagName("StatusInfo");
+                    XmlNodeList nodeOfStatusInfo = objXmlDocument.GetElementsByTagName("StatusInfo");
                     if (nodeOfStatusInfo.Count > 0)
                     {
-                        string sConnected = nodeOfStatusInfo[0].Attributes[1].Value.ToString();
+                        string sConnected = nodeOfStatusInfo[0].Attributes[1].Value;
                         if (nodeOfStatusInfo[0].Name.Equals("StatusInfo"))
                         {
                             commStatusStrip1.GetStatusStrip.Items["pnlConnectionState"].Text = nodeOfStatusInfo[0].Attributes[1].Value;
-                            if (sConnected.Equals("Connected"))
+                            if (sConnected.Equals(DTMConstants.CONNECTED))
                             {
                                 commStatusStrip1.GetStatusStrip.Items["pnlConnectionState"].Text = rsManager.GetString("CON");
-                                commStatusStrip1.GetStatusStrip.Items["imgConnectState"].Image = commStatusStrip1.GetImageList.Images["Connected.ico"];
+                                commStatusStrip1.GetStatusStrip.Items["imgConnectState"].Image = commStatusStrip1.GetImageList.Images[DTMConstants.IconConnect];
 
                             }
-                            else if (sConnected.Equals("Not Connected"))
+                            else if (sConnected.Equals(DTMConstants.NOTCONNECTED))
                             {
                                 commStatusStrip1.GetStatusStrip.Items["pnlConnectionState"].Text = rsManager.GetString("NOT-CON");
-                                commStatusStrip1.GetStatusStrip.Items["imgConnectState"].Image = commStatusStrip1.GetImageList.Images["Disconnected.ico"];
+                                commStatusStrip1.GetStatusStrip.Items["imgConnectState"].Image = commStatusStrip1.GetImageList.Images[DTMConstants.IconDisconnected];
                             }
 
-                            setUserRightsinStatusBar(nodeOfStatusInfo[0].Attributes[3].Value.ToString());
+                            setUserRightsinStatusBar(nodeOfStatusInfo[0].Attributes[3].Value);
 
-                            if (nodeOfStatusInfo[0].Attributes[0].Value.Equals("Configured"))
+                            if (nodeOfStatusInfo[0].Attributes[0].Value.Equals(DTMConstants.CONFIGURED))
                             {
                                 grpDeviceInfo.Enabled = true;
                                 _IsConfigured = true;
@@ -499,15 +496,15 @@ namespace DRAVEVIO.COMDTM.MODBUS
         /// Set User Rights in Status Bar
         /// </summary>
         /// <param name="p"></param>
-        private void setUserRightsinStatusBar(string p)
+        private void setUserRightsinStatusBar(string userRights)
         {
-            if (string.IsNullOrEmpty(rsManager.GetString(p)))
+            if (string.IsNullOrEmpty(rsManager.GetString(userRights)))
             {
-                commStatusStrip1.UserRights = p;
+                commStatusStrip1.UserRights = userRights;
             }
             else
             {
-                commStatusStrip1.UserRights = rsManager.GetString(p);
+                commStatusStrip1.UserRights = rsManager.GetString(userRights);
             }
         }
 

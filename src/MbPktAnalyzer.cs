@@ -413,7 +413,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
     {
       Size = new Size(758, 644);
       m_objDtm = ((cSerialCommDTMMain)dtm);
-      objsupport = (SyroMexLib.IBaseDtmControlSupport)((cSerialCommDTMMain)m_objDtm).DtmKernel;
+      objsupport = (SyroMexLib.IBaseDtmControlSupport)m_objDtm.DtmKernel;
       m_sControlInvokeId = invokeId;
       m_objDtmChannel = m_objDtm.objChannelforCtrls;
 
@@ -449,8 +449,8 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
       this.commStatusStrip1.UserRights = this.rsManager.GetString("USER-RIGHTS");
       this.commStatusStrip1.DataState = this.rsManager.GetString("DATA-STATE");
-      this.commStatusStrip1.GetStatusStrip.Items["pnlDataSetState"].Text = "Dataset";
-      this.commStatusStrip1.GetStatusStrip.Items["pnlIconDataSet"].Image = this.commStatusStrip1.GetImageList.Images["database.ico"];
+      this.commStatusStrip1.GetStatusStrip.Items["pnlDataSetState"].Text = DTMConstants.DATASET;
+      this.commStatusStrip1.GetStatusStrip.Items["pnlIconDataSet"].Image = this.commStatusStrip1.GetImageList.Images[DTMConstants.IconDataset];
     }
 
     #region IDtmActiveXControl Members
@@ -561,41 +561,41 @@ namespace DRAVEVIO.COMDTM.MODBUS
     {
       try
       {
-        XmlDocument objXMlDocument = new XmlDocument();
-        objXMlDocument.XmlResolver = null;
+        XmlDocument objXmlDocument = new XmlDocument();
+        objXmlDocument.XmlResolver = null;
 
         if (m_objDtmChannel != null)
         {
-          objXMlDocument.LoadXml(addressInfo);
-          XmlNodeList stateOfConstruction;
-          stateOfConstruction = (objXMlDocument).GetElementsByTagName("StatusInfo");
-          if (stateOfConstruction.Count > 0)
+          objXmlDocument.LoadXml(addressInfo);
+          XmlNodeList elements;
+          elements = objXmlDocument.GetElementsByTagName("StatusInfo");
+          if (elements.Count > 0)
           {
-            if (stateOfConstruction[0].Name.Equals("StatusInfo"))
+            if (elements[0].Name.Equals("StatusInfo"))
             {
               // Setting the Status and dataset in status bar.
-              string strPnlConnectionState = stateOfConstruction[0].Attributes[1].Value.ToString();
+              string strPnlConnectionState = elements[0].Attributes[1].Value;
 
               commStatusStrip1.GetStatusStrip.Items["pnlConnectionState"].Text = strPnlConnectionState;
 
-              if (strPnlConnectionState.Equals("Connected"))
+              if (strPnlConnectionState.Equals(DTMConstants.CONNECTED))
               {
                 commStatusStrip1.GetStatusStrip.Items["pnlConnectionState"].Text = rsManager.GetString("CON");
-                commStatusStrip1.GetStatusStrip.Items["imgConnectState"].Image = commStatusStrip1.GetImageList.Images["Connected.ico"];
+                commStatusStrip1.GetStatusStrip.Items["imgConnectState"].Image = commStatusStrip1.GetImageList.Images[DTMConstants.IconConnect];
               }
 
-              if (strPnlConnectionState.Equals("Not Connected"))
+              if (strPnlConnectionState.Equals(DTMConstants.NOTCONNECTED))
               {
                 commStatusStrip1.GetStatusStrip.Items["pnlConnectionState"].Text = rsManager.GetString("NOT-CON");
-                commStatusStrip1.GetStatusStrip.Items["imgConnectState"].Image = commStatusStrip1.GetImageList.Images["Disconnected.ico"];
+                commStatusStrip1.GetStatusStrip.Items["imgConnectState"].Image = commStatusStrip1.GetImageList.Images[DTMConstants.IconDisconnected];
               }
 
-              setUserRightsinStatusBar(stateOfConstruction[0].Attributes[3].Value.ToString());
+              setUserRightsinStatusBar(elements[0].Attributes[3].Value);
 
-              commStatusStrip1.GetStatusStrip.Items["pnlIconDataSet"].Image = commStatusStrip1.GetImageList.Images["database.ico"];
+              commStatusStrip1.GetStatusStrip.Items["pnlIconDataSet"].Image = commStatusStrip1.GetImageList.Images[DTMConstants.IconDataset];
 
-              string pnlDataStatetOP = stateOfConstruction[0].Attributes[0].Value;
-              if (pnlDataStatetOP.Equals("Configured"))
+              string dataState = elements[0].Attributes[0].Value;
+              if (dataState.Equals(DTMConstants.CONFIGURED))
               {
                 this.pnlXml.Enabled = false;
                 this.panel1.Enabled = false;
@@ -619,15 +619,15 @@ namespace DRAVEVIO.COMDTM.MODBUS
       return true;
     }
 
-    private void setUserRightsinStatusBar(string p)
+    private void setUserRightsinStatusBar(string userRights)
     {
-      if (string.IsNullOrEmpty(rsManager.GetString(p)))
+      if (string.IsNullOrEmpty(rsManager.GetString(userRights)))
       {
-        commStatusStrip1.UserRights = p;
+        commStatusStrip1.UserRights = userRights;
       }
       else
       {
-        commStatusStrip1.UserRights = rsManager.GetString(p);
+        commStatusStrip1.UserRights = rsManager.GetString(userRights);
       }
     }
 
@@ -647,10 +647,10 @@ namespace DRAVEVIO.COMDTM.MODBUS
     {
       try
       {
-        XmlDocument objXMlDocument = new XmlDocument();
-        objXMlDocument.XmlResolver = null;
+        XmlDocument objXmlDocument = new XmlDocument();
+        objXmlDocument.XmlResolver = null;
 
-        XmlNodeList stateOfConstruction;
+        XmlNodeList elements;
         string strCommand, strProtocolStatus, strDataLength, strData, strCRC, strResponseCode, networkStatus;
         string strLog = " ";
 
@@ -662,12 +662,12 @@ namespace DRAVEVIO.COMDTM.MODBUS
           return true;
         }
 
-        objXMlDocument.LoadXml(response);
+        objXmlDocument.LoadXml(response);
 
-        stateOfConstruction = (objXMlDocument).GetElementsByTagName("ConnectRequest");
-        if (stateOfConstruction.Count > 0)
+        elements = objXmlDocument.GetElementsByTagName("ConnectRequest");
+        if (elements.Count > 0)
         {
-          if (stateOfConstruction[0].Name.Equals("ConnectRequest"))
+          if (elements[0].Name.Equals("ConnectRequest"))
           {
             int result = this.grid.RowCount;
 
@@ -687,12 +687,12 @@ namespace DRAVEVIO.COMDTM.MODBUS
           }
         }
 
-        stateOfConstruction = (objXMlDocument).GetElementsByTagName("ConnectResponse");
-        if (stateOfConstruction.Count > 0)
+        elements = objXmlDocument.GetElementsByTagName("ConnectResponse");
+        if (elements.Count > 0)
         {
-          if (stateOfConstruction[0].Name.Equals("ConnectResponse"))
+          if (elements[0].Name.Equals("ConnectResponse"))
           {
-            strProtocolStatus = stateOfConstruction[0].Attributes[2].Value;
+            strProtocolStatus = elements[0].Attributes[2].Value;
 
             int result = this.grid.RowCount;
 
@@ -714,17 +714,17 @@ namespace DRAVEVIO.COMDTM.MODBUS
           }
         }
 
-        stateOfConstruction = (objXMlDocument).GetElementsByTagName("DataExchangeRequest");
-        if (stateOfConstruction.Count > 0)
+        elements = objXmlDocument.GetElementsByTagName("DataExchangeRequest");
+        if (elements.Count > 0)
         {
-          if (stateOfConstruction[0].Name.Equals("DataExchangeRequest"))
+          if (elements[0].Name.Equals("DataExchangeRequest"))
           {
-            strCommand = stateOfConstruction[0].Attributes[0].Value;
-            strProtocolStatus = stateOfConstruction[0].Attributes[1].Value;
+            strCommand = elements[0].Attributes[0].Value;
+            strProtocolStatus = elements[0].Attributes[1].Value;
 
-            if (stateOfConstruction[0].HasChildNodes)
+            if (elements[0].HasChildNodes)
             {
-              strData = stateOfConstruction[0].ChildNodes[0].Attributes[0].Value;
+              strData = elements[0].ChildNodes[0].Attributes[0].Value;
             }
             else
             {
@@ -784,23 +784,23 @@ namespace DRAVEVIO.COMDTM.MODBUS
         }
         else
         {
-          stateOfConstruction = (objXMlDocument).GetElementsByTagName("DataExchangeResponse");
-          if (stateOfConstruction.Count > 0)
+          elements = objXmlDocument.GetElementsByTagName("DataExchangeResponse");
+          if (elements.Count > 0)
           {
-            if (stateOfConstruction[0].Name.Equals("DataExchangeResponse"))
+            if (elements[0].Name.Equals("DataExchangeResponse"))
             {
-              strCommand = stateOfConstruction[0].Attributes[0].Value;
-              strProtocolStatus = stateOfConstruction[0].Attributes[1].Value;
+              strCommand = elements[0].Attributes[0].Value;
+              strProtocolStatus = elements[0].Attributes[1].Value;
 
-              if (stateOfConstruction[0].ChildNodes[0].Name.Equals("fdt:CommunicationData"))
+              if (elements[0].ChildNodes[0].Name.Equals("fdt:CommunicationData"))
               {
-                strData = stateOfConstruction[0].ChildNodes[0].Attributes[0].Value;
-                strCRC = stateOfConstruction[0].ChildNodes[1].ChildNodes[0].Attributes[0].Value;
+                strData = elements[0].ChildNodes[0].Attributes[0].Value;
+                strCRC = elements[0].ChildNodes[1].ChildNodes[0].Attributes[0].Value;
               }
               else
               {
                 strData = string.Empty;
-                strCRC = stateOfConstruction[0].ChildNodes[0].ChildNodes[0].Attributes[0].Value;
+                strCRC = elements[0].ChildNodes[0].ChildNodes[0].Attributes[0].Value;
               }
 
               int result = this.grid.RowCount;
@@ -855,14 +855,14 @@ namespace DRAVEVIO.COMDTM.MODBUS
           }
         }
 
-        stateOfConstruction = (objXMlDocument).GetElementsByTagName("fdt:CommunicationError");
-        if (stateOfConstruction.Count > 0)
+        elements = objXmlDocument.GetElementsByTagName("fdt:CommunicationError");
+        if (elements.Count > 0)
         {
-          if (stateOfConstruction[0].Name.Equals("fdt:CommunicationError"))
+          if (elements[0].Name.Equals("fdt:CommunicationError"))
           {
-            strCommand = stateOfConstruction[0].Attributes[0].Value;
-            strDataLength = stateOfConstruction[0].Attributes[2].Value;
-            strResponseCode = stateOfConstruction[0].Attributes[3].Value;
+            strCommand = elements[0].Attributes[0].Value;
+            strDataLength = elements[0].Attributes[2].Value;
+            strResponseCode = elements[0].Attributes[3].Value;
 
             int result = this.grid.RowCount;
 
@@ -887,12 +887,12 @@ namespace DRAVEVIO.COMDTM.MODBUS
           }
         }
 
-        stateOfConstruction = (objXMlDocument).GetElementsByTagName("DisconnectResponse");
-        if (stateOfConstruction.Count > 0)
+        elements = objXmlDocument.GetElementsByTagName("DisconnectResponse");
+        if (elements.Count > 0)
         {
-          if (stateOfConstruction[0].Name.Equals("DisconnectResponse"))
+          if (elements[0].Name.Equals("DisconnectResponse"))
           {
-            strProtocolStatus = stateOfConstruction[0].Attributes[0].Value;
+            strProtocolStatus = elements[0].Attributes[0].Value;
 
             if (grid.RowCount.Equals(0))
             {

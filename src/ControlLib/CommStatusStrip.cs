@@ -18,7 +18,7 @@ namespace DRAVEVIO.COMDTM.MODBUS.ControlLib
         public CommStatusStrip()
         {
             // The icons are blank placeholders.
-            foreach (string key in new string[] { "database.ico", "Connected.ico", "Disconnected.ico" })
+            foreach (string key in new string[] { DTMConstants.IconDataset, DTMConstants.IconConnect, DTMConstants.IconDisconnected })
             {
                 imageList.Images.Add(key, new Bitmap(16, 16));
             }
