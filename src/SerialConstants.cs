@@ -33,4 +33,4 @@ namespace DRAVEVIO.COMDTM.MODBUS
             INITIAL = 13   //INITIAL=No response frame taken in yet
         }
     } //End of SerialConstants
-} //End of namespace MODBUS
+} //End of namespace DRAVEVIO.COMDTM.MODBUS

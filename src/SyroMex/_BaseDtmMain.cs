@@ -10,7 +10,7 @@ namespace SyroMex
 {
     [ComImport]
     [Guid("885143E0-0380-45F3-8E7F-C07104539EDC")]
-    [TypeLibType((short)4304)]
+    [TypeLibType(4304)]
     public interface _BaseDtmMain
     {
         [DispId(0x68030004)]
@@ -108,7 +108,7 @@ namespace SyroMex
     [Guid("38F47B0B-7FF2-42DC-BAB0-D60B01FEADFC")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
-    [TypeLibType((short)4240)]
+    [TypeLibType(4240)]
     public interface __BaseDtmMain
     {
         [MethodImpl(MethodImplOptions.InternalCall | MethodImplOptions.PreserveSig)]
