@@ -255,7 +255,6 @@ namespace DRAVEVIO.COMDTM.MODBUS
         }
 		private void ProcessQueueItems()
         {
-            activeLoop = false;			
             System.Diagnostics.Trace.WriteLine("QUEUE: TReq inside ProcessQueueItems and about to start dequeuing");
             while (true)
             {
@@ -308,15 +307,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                     System.Diagnostics.Trace.WriteLine("ProcessQueueItems While: " + Ex.Message);                    
                 }
             }
-            try
-            {
-                Thread.CurrentThread.Abort();
-                System.Diagnostics.Trace.WriteLine("QUEUE: coming out ProcessQueueItems & set activeLoop = true and q.Count=" + objQueue.Count);
-            }
-            catch (Exception Ex)
-            {
-                System.Diagnostics.Trace.WriteLine("ProcessQueueItems:" + Ex.Message);
-            }
+            System.Diagnostics.Trace.WriteLine("QUEUE: coming out ProcessQueueItems & set activeLoop = true and q.Count=" + objQueue.Count);
         }
         public void Dispose()
         {
