@@ -114,7 +114,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 switch (stopbits.ToUpper(CultureInfo.InvariantCulture))
                 {
                     case "NONE":
-                        objPort.StopBits = StopBits.None;
+                        objPort.StopBits = StopBits.One;
                         break;
                     case "ONE":
                         objPort.StopBits = StopBits.One;
@@ -126,7 +126,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
                         objPort.StopBits = StopBits.OnePointFive;
                         break;
                     default:
-                        objPort.StopBits = StopBits.None;
+                        objPort.StopBits = StopBits.One;
                         break;
                 }
                 objSerialMaster.TimeOut = int.Parse(timeout);				

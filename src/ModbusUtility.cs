@@ -60,7 +60,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             }
             for (int i = 0; i < bytDataArray.Length; i++)
             {
-                strData = bytDataArray[i].ToString(CultureInfo.InvariantCulture);
+                strData = bytDataArray[i].ToString("X", CultureInfo.InvariantCulture);
                 if (strData.Length == 1)
                     strData = "0" + strData;
                 strResult = strResult + strData;

@@ -103,7 +103,6 @@ namespace DRAVEVIO.COMDTM.MODBUS
         public byte[] ModbusCustomReadCommand(byte[] requestBytes, SerialPort port, short slaveId)
         {
             byte[] readResponseFrame = new byte[1];
-            byte[] receivedData = new byte[1];
             byte[] requestFrame = new byte[1];
             byte[] crcData;
             byte[] data = new byte[1];
@@ -157,11 +156,11 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
                             port.Write(requestFrame, 0, requestFrame.Length);
                             Thread.Sleep(intWaitBeforeREAD);
-                            receivedData = new byte[port.BytesToRead];
+                            readResponseFrame = new byte[port.BytesToRead];
                             Trace.WriteLine("ModbusCustomReadCommand-> Read Value is " + port.BytesToRead.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                             try
                             {
-                                port.Read(receivedData, 0, port.BytesToRead);
+                                port.Read(readResponseFrame, 0, port.BytesToRead);
                             }
                             catch (Exception ex)
                             {
@@ -891,7 +890,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
             for (int i = 0; i < tReadResponseFrame.Length; i++)
             {
-                tStr1 = tReadResponseFrame[i].ToString(CultureInfo.InvariantCulture);
+                tStr1 = tReadResponseFrame[i].ToString("X", CultureInfo.InvariantCulture);
                 if (tStr1.Length == 1)
                 {
                     tStr1 = "0" + tStr1;

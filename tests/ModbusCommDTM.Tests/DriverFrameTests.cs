@@ -19,6 +19,12 @@ namespace ModbusCommDTM.Tests
             Assert.Equal(Bytes("C4 0B"), ModbusUtility.CalculateCrc(Bytes("01 03 00 00 00 02")));
         }
 
+        [Fact]
+        public void ByteArrayToString_GivesTwoHexDigitsAByte()
+        {
+            Assert.Equal("0A64FF", ModbusUtility.ByteArrayToString(Bytes("0A 64 FF")));
+        }
+
         [Theory]
         [InlineData("03 04 00 00 00 02", "01 03 04 00 00 04 D2 78 AE", "RESPONSE_VALIDREAD")]
         [InlineData("06 04 00 01 04 D2", "01 06 00 01 04 D2 5A 97", "RESPONSE_VALIDWRITE")]

@@ -80,6 +80,17 @@ namespace ModbusCommDTM.Tests
         }
 
         [Fact]
+        public void SetConfiguration_WithStopBitsNoneOrUnlisted_OpensThePortWithOneStopBit()
+        {
+            foreach (string stopBits in new[] { "None", "1" })
+            {
+                _IMbusRequest other = new ModbusManager();
+                Assert.Equal(enmGeneral.enmSuccess, other.SetConfiguration(slave.Port, "19200", "None", "100", stopBits, "3", "2 Wire Mode", string.Empty, "10", "10", string.Empty, string.Empty));
+                Assert.Equal(StopBits.One, ((SerialPort)MSerialManager.hTablePort[slave.Port]).StopBits);
+            }
+        }
+
+        [Fact]
         public void ConnectRequest_SucceedsForASlaveThatAnswers_FailsForOneThatDoesNot()
         {
             driver.ConnectRequest(self, 2, "c2", slave.Port);
@@ -155,6 +166,15 @@ namespace ModbusCommDTM.Tests
         {
             byte[] reply = SerialMaster.ModbusExceptionRequest(3, (SerialPort)MSerialManager.hTablePort[slave.Port]);
             Assert.Equal("030700", ModbusUtility.ByteArrayToHexString(reply).Substring(0, 6));
+        }
+
+        [Fact]
+        public void ModbusCustomReadCommand_ReturnsTheSlavesReply()
+        {
+#pragma warning disable 612
+            byte[] reply = new SerialMaster { TimeOut = 100 }.ModbusCustomReadCommand(new byte[] { 0x03, 4, 0x00, 0x00, 0x00, 0x01 }, (SerialPort)MSerialManager.hTablePort[slave.Port], 1);
+#pragma warning restore 612
+            Assert.Equal("0103020000B844", ModbusUtility.ByteArrayToHexString(reply));
         }
     }
 }
