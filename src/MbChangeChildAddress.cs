@@ -118,6 +118,12 @@ namespace DRAVEVIO.COMDTM.MODBUS
             catch (Exception Ex)
             {
                 Trace.WriteLine("MbChangeChildAddress:On OK -> " + Ex.Message);
+                UsrMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
+                "<FDT xmlns=\"x-schema:FDTUserMessageSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" +
+                " <FDTUserMessage messageType= \"messageQuestion\" " +
+                "messageButtons=\"buttonsOk\" messageDefault=\"buttonCancel\" title=\"Information\">" +
+                "  <TextLine fdt:string= \"Address could not be changed.\" />" + "</FDTUserMessage></FDT>";
+                UsrDlg.UserDialog(m_objDtm.systemTag, UsrMsg);
                 objsupport.CloseRequest(m_sControlInvokeId);//Close
             }
         }
@@ -148,6 +154,12 @@ namespace DRAVEVIO.COMDTM.MODBUS
             catch (Exception Ex)
             {
                 Trace.WriteLine("MbChangeChildAddress:On Apply -> " + Ex.Message);
+                UsrMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
+                "<FDT xmlns=\"x-schema:FDTUserMessageSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" +
+                " <FDTUserMessage messageType= \"messageQuestion\" " +
+                "messageButtons=\"buttonsOk\" messageDefault=\"buttonCancel\" title=\"Information\">" +
+                "  <TextLine fdt:string= \"Address could not be changed.\" />" + "</FDTUserMessage></FDT>";
+                UsrDlg.UserDialog(m_objDtm.systemTag, UsrMsg);
             }
         }
 
@@ -313,7 +325,10 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 Trace.WriteLine("MbDTMAddress - Calling change language");
                 ChangeLanguage(LangSel);                
                 Trace.WriteLine("MbDTMAddress - IDtmActiveXControl.Init - Complete");
-                cbOldAddr.Text = cbOldAddr.Items[0].ToString();
+                if (cbOldAddr.Items.Count > 0)
+                {
+                    cbOldAddr.Text = cbOldAddr.Items[0].ToString();
+                }
                 return true;
             }
             catch (System.Exception Ex)
@@ -486,9 +501,10 @@ namespace DRAVEVIO.COMDTM.MODBUS
                 }
                 return enmGeneral.generalEOK;
             }
-            catch (System.Exception)
+            catch (System.Exception Ex)
             {
-                return enmGeneral.generalEOK;
+                Trace.WriteLine("MbChangeChildAddress:SetAddressInfo -> " + Ex.Message);
+                return enmGeneral.enmFailure;
             }
         }
 

@@ -500,22 +500,21 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
       try
       {
-        FileStream iFile = new FileStream(csvFilePath, FileMode.Append, FileAccess.Write, FileShare.Write);
-
-        // To show if any New Line or Empty string is to be send
-        if (pNewLine)
+        using (FileStream iFile = new FileStream(csvFilePath, FileMode.Append, FileAccess.Write, FileShare.Write))
         {
-          sLogString = Environment.NewLine + sDateTimeStr + ",," + pLogString;
-        }
-        else
-        {
-          sLogString = pLogString;
-        }
+          // To show if any New Line or Empty string is to be send
+          if (pNewLine)
+          {
+            sLogString = Environment.NewLine + sDateTimeStr + ",," + pLogString;
+          }
+          else
+          {
+            sLogString = pLogString;
+          }
 
-        byte[] buffer = new UTF8Encoding(true).GetBytes(sLogString);
-        iFile.Write(buffer, 0, buffer.Length);
-
-        iFile.Close();
+          byte[] buffer = new UTF8Encoding(true).GetBytes(sLogString);
+          iFile.Write(buffer, 0, buffer.Length);
+        }
       }
       catch (IOException Ex)
       {
@@ -542,7 +541,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
       {
         try
         {
-          this.richTextXML.Text = this.grid.Rows[this.intSelectedRow].Cells["xmlResponse"].Value.ToString();
+          this.richTextXML.Text = Convert.ToString(this.grid.Rows[this.intSelectedRow].Cells["xmlResponse"].Value, CultureInfo.InvariantCulture);
         }
         catch (Exception)
         {
@@ -612,11 +611,12 @@ namespace DRAVEVIO.COMDTM.MODBUS
         }
         return ABBCMInterfaceNet.enmGeneral.None;
       }
-      catch (Exception)
+      catch (Exception Ex)
       {
+        Trace.WriteLine("MbPktAnalyzer:SetAddressInfo -> " + Ex.Message);
       }
 
-      return true;
+      return ABBCMInterfaceNet.enmGeneral.enmFailure;
     }
 
     private void setUserRightsinStatusBar(string userRights)
@@ -642,7 +642,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
     /// <param name="sysTime">time stamp of the transaction</param>
     /// <param name="crc">CRC of the frame</param>
     /// <param name="byteCount">number of data send and received</param>
-    /// <returns>always true</returns>
+    /// <returns>true, or false if the notification could not be read</returns>
     object ABBCMInterfaceNet._IUINotify.TransactionNotify(ref string InvokeID, ref string response, ref short slaveID, ref string sysTime, ref string crc, ref int byteCount)
     {
       try
@@ -920,11 +920,12 @@ namespace DRAVEVIO.COMDTM.MODBUS
 
         return true;
       }
-      catch (Exception)
+      catch (Exception Ex)
       {
+        Trace.WriteLine("MbPktAnalyzer:TransactionNotify -> " + Ex.Message);
       }
 
-      return true;
+      return false;
     }
 
     #endregion IUINotify Members

@@ -3,7 +3,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ABBCMFDTComponentNet;
+using ABBCMInterfaceNet;
 using DRAVEVIO.COMDTM.MODBUS;
+using Jigfdt.Fdt100;
 using Xunit;
 
 namespace ModbusCommDTM.Tests
@@ -22,6 +24,20 @@ namespace ModbusCommDTM.Tests
             Find<Button>(window, button).PerformClick();
         }
 
+        /// <summary>Clicks the first row of the monitor's grid whose first cell holds the text; returns the XML shown.</summary>
+        private static string ClickRow(FrameHost host, Control monitor, string firstCell)
+        {
+            return host.OnUi(() =>
+            {
+                DataGridView grid = Find<DataGridView>(monitor, "grid");
+                int row = grid.Rows.Cast<DataGridViewRow>().First(r => firstCell.Equals(r.Cells["reqRes"].Value)).Index;
+                System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, row, false);
+                typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) });
+                return Find<RichTextBox>(monitor, "richTextXML").Text;
+            });
+        }
+
         [Fact]
         public void Monitor_InGermanFallsBackToEnglish_ShowsARowForARealRequest_ItsXmlOnAClick_AndWritesItToTheLog()
         {
@@ -37,16 +53,9 @@ namespace ModbusCommDTM.Tests
                 host.Run("connect dev1", "[connect-");
                 host.Run("read dev1 0 2", "[read-");
 
-                int row = host.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => "Rx - 1".Equals(r.Cells["reqRes"].Value)).Index);
-                string xml = host.OnUi(() =>
-                {
-                    Assert.Equal("0400000000", grid.Rows[row].Cells["Data"].Value);
-                    System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, row, false);
-                    typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) });
-                    return Find<RichTextBox>(monitor, "richTextXML").Text;
-                });
-                Assert.Contains("<DataExchangeResponse functionCode=\"3\"", xml);
+                Assert.Equal("0400000000", host.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => "Rx - 1".Equals(r.Cells["reqRes"].Value)).Cells["Data"].Value));
+                Assert.Contains("<DataExchangeResponse functionCode=\"3\"", ClickRow(host, monitor, "Rx - 1"));
+                Assert.Equal(string.Empty, ClickRow(host, monitor, "ConnectRequest"));
                 Assert.Contains(",,Rx - 1,3,5,0400000000,FA33,0000", File.ReadAllText(log));
             }
         }
@@ -63,6 +72,38 @@ namespace ModbusCommDTM.Tests
                 host.Expect("closed Communication Monitor (monitor-1)");
                 Assert.True(monitor.IsDisposed);
                 Assert.Null(registered.GetValue(host.Frame.Channel));
+            }
+        }
+
+        [Fact]
+        public void Windows_ANotificationTheyCannotRead_AnswerFailure()
+        {
+            using (FrameHost host = new FrameHost(string.Empty, "dev1:1"))
+            {
+                Control monitor = host.Frame.OpenWindow(new MbPktAnalyzer(), "monitor-1", "Communication Monitor");
+                Control address = host.Frame.OpenWindow(new MbChangeChildAddress(), "address-1", "Device DTM Address");
+                host.OnUi(() =>
+                {
+                    foreach (_IUINotify window in new[] { monitor, address })
+                    {
+                        string info = "<StatusInfo dataState=\"Dataset\"/>";
+                        Assert.Equal(enmGeneral.enmFailure, window.SetAddressInfo(ref info));
+                    }
+                    string invokeId = "read-1", response = "<FDT><DataExchangeRequest/></FDT>", sysTime = null, crc = string.Empty;
+                    short slaveId = 1;
+                    int byteCount = 0;
+                    Assert.Equal(false, ((_IUINotify)monitor).TransactionNotify(ref invokeId, ref response, ref slaveId, ref sysTime, ref crc, ref byteCount));
+                    return true;
+                });
+            }
+        }
+
+        [Fact]
+        public void Address_WithoutChildDevices_Opens()
+        {
+            using (FrameHost host = new FrameHost(string.Empty))
+            {
+                Assert.True(host.OnUi(() => ((IDtmActiveXControl)new MbChangeChildAddress()).Init("address-1", string.Empty, host.Frame.Dtm)));
             }
         }
 
