@@ -118,12 +118,7 @@ namespace DRAVEVIO.COMDTM.MODBUS
             catch (Exception Ex)
             {
                 Trace.WriteLine("MbChangeChildAddress:On OK -> " + Ex.Message);
-                UsrMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
-                "<FDT xmlns=\"x-schema:FDTUserMessageSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" +
-                " <FDTUserMessage messageType= \"messageQuestion\" " +
-                "messageButtons=\"buttonsOk\" messageDefault=\"buttonCancel\" title=\"Information\">" +
-                "  <TextLine fdt:string= \"Address could not be changed.\" />" + "</FDTUserMessage></FDT>";
-                UsrDlg.UserDialog(m_objDtm.systemTag, UsrMsg);
+                ShowChangeFailed();
                 objsupport.CloseRequest(m_sControlInvokeId);//Close
             }
         }
@@ -154,13 +149,21 @@ namespace DRAVEVIO.COMDTM.MODBUS
             catch (Exception Ex)
             {
                 Trace.WriteLine("MbChangeChildAddress:On Apply -> " + Ex.Message);
-                UsrMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
-                "<FDT xmlns=\"x-schema:FDTUserMessageSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" +
-                " <FDTUserMessage messageType= \"messageQuestion\" " +
-                "messageButtons=\"buttonsOk\" messageDefault=\"buttonCancel\" title=\"Information\">" +
-                "  <TextLine fdt:string= \"Address could not be changed.\" />" + "</FDTUserMessage></FDT>";
-                UsrDlg.UserDialog(m_objDtm.systemTag, UsrMsg);
+                ShowChangeFailed();
             }
+        }
+
+        /// <summary>
+        /// Tells the user that the device address could not be changed
+        /// </summary>
+        private void ShowChangeFailed()
+        {
+            UsrMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
+            "<FDT xmlns=\"x-schema:FDTUserMessageSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" +
+            " <FDTUserMessage messageType= \"messageQuestion\" " +
+            "messageButtons=\"buttonsOk\" messageDefault=\"buttonCancel\" title=\"Information\">" +
+            "  <TextLine fdt:string= \"Address could not be changed.\" />" + "</FDTUserMessage></FDT>";
+            UsrDlg.UserDialog(m_objDtm.systemTag, UsrMsg);
         }
 
         /// <summary>
